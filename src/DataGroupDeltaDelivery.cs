@@ -46,8 +46,8 @@ namespace com.lanritro.nirvana.apps
                 // each block of puts must follow its own getProperties call.
                 nEventProperties props = reAU.getProperties();
                 //Set the price information
-                props.put("bid", (double)0.8999);
-                props.put("offer", (double)0.9999);
+                props.put("bid", 0.8999);
+                props.put("offer", 0.9999);
                 props.put("desc", "Australian Dollar");
                 props.put("time", DateTime.Now.ToShortTimeString());
 
@@ -55,8 +55,8 @@ namespace com.lanritro.nirvana.apps
                          gbGrp.createRegisteredEvent();
                 props = reGB.getProperties();
                 //Set the price information
-                props.put("bid", (double)0.8999);
-                props.put("offer", (double)0.9999);
+                props.put("bid", 0.8999);
+                props.put("offer", 0.9999);
                 props.put("desc", "English Pound");
                 props.put("time", DateTime.Now.ToShortTimeString());
 
@@ -64,8 +64,8 @@ namespace com.lanritro.nirvana.apps
                         euGrp.createRegisteredEvent();
                 props = reEU.getProperties();
                 //Set the price information
-                props.put("bid", (double)0.8999);
-                props.put("offer", (double)0.9999);
+                props.put("bid", 0.8999);
+                props.put("offer", 0.9999);
                 props.put("desc", "Euro");
                 props.put("time", DateTime.Now.ToShortTimeString());
 
@@ -83,7 +83,7 @@ namespace com.lanritro.nirvana.apps
                     try
                     {//Now just change the bid price and commit the changes to the realm
                         //(Slow this down with sleeps so it's easier to see)
-                        reAU.getProperties().put("bid", (double)0.7999);
+                        reAU.getProperties().put("bid", 0.7999);
                         reAU.getProperties().put("name", "Jordan");
                         Thread.Sleep(2000);
                         // Only the changed bid and the new name are sent with this commit, so
